@@ -1,0 +1,21 @@
+namespace TMPro
+{
+    /// <summary>
+    /// Validates a string representing a number.
+    /// </summary>
+    [System.Serializable]
+    public class TMP_DigitValidator : TMP_InputValidator
+    {
+        public override char Validate(ref string text, ref int pos, char ch)
+        {
+            // Accepts only ASCII 0 to 9 and moves the caret past it; returning 0 rejects the key.
+            if (ch >= '0' && ch <= '9')
+            {
+                pos += 1;
+                return ch;
+            }
+
+            return (char)0;
+        }
+    }
+}
