@@ -297,6 +297,10 @@ public class GameManager : MonoBehaviour
         // Dated the day after the current one, counted from the start date.
         email.date = progress.startDate.AddDays(progress.day + 1);
         progress.receivedEmails.Add(email);
+        if(email.hasEffect)
+        {
+            asleepEffects.Add(email.effect);
+        }
         progress.lastScore = grade;
     }
 }

@@ -8,9 +8,11 @@ namespace TMPro
     {
         public override char Validate(ref string text, ref int pos, char ch)
         {
-            // Accepts only ASCII 0 to 9 and moves the caret past it; returning 0 rejects the key.
+            // Accepts only ASCII 0 to 9, appends it and moves the caret past it; returning 0 rejects
+            // the key.
             if (ch >= '0' && ch <= '9')
             {
+                text += ch;
                 pos += 1;
                 return ch;
             }
