@@ -116,7 +116,10 @@ public static class Scenes
         var a = Make("TeleporterA", null, 10, 0, "portal", box: true).AddComponent<Teleporter>();
         var b = Make("TeleporterB", null, 10, 20, "portal", box: true).AddComponent<Teleporter>();
         (a.dest, a.startInOtherTeleporter, b.dest, b.startInOtherTeleporter) = (b.transform, true, a.transform, true);
-        Make("ShadowMonster", null, 0, 0, "shadow").AddComponent<AudioSource>().gameObject.AddComponent<ShadowMonster>();
+        var shadow = Make("ShadowMonster", null, 0, 0, "shadow");
+        shadow.GetComponent<SpriteRenderer>().color = Color.clear;
+        shadow.AddComponent<AudioSource>();
+        shadow.AddComponent<ShadowMonster>();
         var waypoints = new[] { (-8, -6), (4, -4), (8, 6), (-8, 6) }.Select((p, i) => Make("Waypoint" + i, null, p.Item1, p.Item2).transform).ToArray();
         Make("ShortcutMask", null, 0, 0, "mask").With<ShortcutMask>(m => m.waypoints = waypoints);
         Make("Spin", null, -5, -5, "pinwheel").AddComponent<Spin>();

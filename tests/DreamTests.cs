@@ -56,6 +56,8 @@ public class DreamTests : Play
         var eye = At("FollowEye").rotation.eulerAngles.z;
         Assert.Equal(new Vector3(4, -4), At("ShortcutMask").position);
         Assert.Contains(Seen<SpriteRenderer>("RandomImage").sprite.name, new[] { "painting", "portrait", "landscape" });
+        var bits = At("RandomBackground").children;
+        (bits[0].GetComponent<Rigidbody2D>().velocity, bits[1].GetComponent<Rigidbody2D>().velocity) = (new Vector2(-6, -6), new Vector2(6, 6));
         var grid = Seen<Tilemap>("FaceGrid");
         Assert.Contains(grid.GetTile(new Vector3Int(29, 49, 0)).name, new[] { "face", "smile" });
         Assert.Null(grid.GetTile(new Vector3Int(30, 0, 0)));
@@ -73,8 +75,12 @@ public class DreamTests : Play
         Assert.Equal(2, teeth.Count);
         Assert.All(teeth, t => Assert.Equal(PlayerAt.x, t.transform.position.x));
         Assert.True(At("Car").position.x < car + 5);
-        Assert.Equal(3, At("RandomBackground").children.Count);
-        Assert.All(At("RandomBackground").children, b => Assert.InRange(b.localPosition.x, -10.1f, 10.1f));
+        Assert.Equal(3, bits.Count);
+        Assert.All(bits, b =>
+        {
+            Assert.InRange(b.localPosition.x, -10.1f, 10.1f);
+            Assert.InRange(b.localPosition.y, -10.1f, 10.1f);
+        });
         Do("walk 1 0 30");
         var shadow = Seen<SpriteRenderer>("ShadowMonster");
         Assert.True(shadow.color.a > 0);
