@@ -27,12 +27,13 @@ public static class Scenes
         entryEffect = ScriptableObject.CreateInstance<AsleepEffect>();
         mailEffect = ScriptableObject.CreateInstance<AsleepEffect>();
         seeingThings = ScriptableObject.CreateInstance<AwakeEffect>();
-        mainEntries = new[] { Entry("Invoice 1042", 0), Entry("Order 7731", 1) };
-        extraEntries = new[] { Entry("Receipt 55", 0), Entry("Memo 12", 0, entryEffect), Entry("Claim 908", 1), Entry("Ledger 3", 1) };
+        // Enough work and mail for ten days: a main entry a day, two extras of each difficulty.
+        mainEntries = Enumerable.Range(0, 10).Select(i => Entry($"Invoice {1042 + 317 * i}", i)).ToArray();
+        extraEntries = Enumerable.Range(0, 20).Select(i => Entry($"Receipt {55 + 29 * i}", i / 2, i == 1 ? entryEffect : null)).ToArray();
         startEmail = Mail("Welcome", "HR");
-        goodEmails = new[] { Mail("Great work", "Boss", mailEffect), Mail("Keep it up", "Boss"), Mail("Employee of the week", "Boss") };
-        mediocreEmails = new[] { Mail("About your work", "Boss"), Mail("Try harder", "Boss"), Mail("A word", "Boss") };
-        badEmails = new[] { Mail("Strike one", "Boss"), Mail("Strike two", "Boss"), Mail("Last warning", "Boss") };
+        goodEmails = Tier("Good work", mailEffect);
+        mediocreEmails = Tier("About your work");
+        badEmails = Tier("Strike");
 
         player = Make("Player", sprite: "player", box: true);
         player.tag = "Player";
@@ -242,6 +243,9 @@ public static class Scenes
         (m.subject, m.from, m.body, m.hasEffect, m.effect) = (subject, from, subject + ".", effect != null, effect);
         return m;
     }
+
+    static Email[] Tier(string subject, AsleepEffect firstEffect = null) =>
+        Enumerable.Range(1, 12).Select(n => Mail($"{subject} #{n}", "Boss", n == 1 ? firstEffect : null)).ToArray();
 
     static GameObject Button(string name, Transform parent, UnityAction onClick)
     {

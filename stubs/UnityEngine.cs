@@ -51,7 +51,7 @@ namespace UnityEngine
         // Equal when closer than the engine's tolerance.
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        internal N.Vector3 N => new N.Vector3(x, y, z);
+        internal N.Vector3 Numeric => new N.Vector3(x, y, z);
         internal static Vector3 From(N.Vector3 v) => new Vector3(v.X, v.Y, v.Z);
     }
 
@@ -74,11 +74,11 @@ namespace UnityEngine
             Angle(MathF.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z))));
         static float Angle(float radians) => (radians / Deg % 360 + 360) % 360;
         public static Quaternion operator *(Quaternion a, Quaternion b) => From(a.Q * b.Q);
-        public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(N.Vector3.Transform(v.N, q.Q));
+        public static Vector3 operator *(Quaternion q, Vector3 v) => Vector3.From(N.Vector3.Transform(v.Numeric, q.Q));
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
-            var f = N.Vector3.Normalize(forward.N);
-            var r = N.Vector3.Normalize(N.Vector3.Cross(up.N, f));
+            var f = N.Vector3.Normalize(forward.Numeric);
+            var r = N.Vector3.Normalize(N.Vector3.Cross(up.Numeric, f));
             var u = N.Vector3.Cross(f, r);
             return From(N.Quaternion.CreateFromRotationMatrix(new N.Matrix4x4(r.X, r.Y, r.Z, 0, u.X, u.Y, u.Z, 0, f.X, f.Y, f.Z, 0, 0, 0, 0, 1)));
         }
@@ -350,9 +350,9 @@ namespace UnityEngine
             bool found = false;
             foreach (var box in Engine.Find<BoxCollider>().Where(b => b.enabled))
             {
-                var min = (box.transform.position + box.center - box.size / 2).N;
-                var max = (box.transform.position + box.center + box.size / 2).N;
-                var (o, d) = (ray.origin.N, ray.direction.N);
+                var min = (box.transform.position + box.center - box.size / 2).Numeric;
+                var max = (box.transform.position + box.center + box.size / 2).Numeric;
+                var (o, d) = (ray.origin.Numeric, ray.direction.Numeric);
                 float enter = 0, exit = float.PositiveInfinity;
                 for (int i = 0; i < 3; i++)
                 {

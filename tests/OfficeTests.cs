@@ -51,8 +51,9 @@ public class OfficeTests : Play
         Restart();
         Do("click Continue");
         Assert.Contains(BedType.East, Game.progress.bedsReached);
-        Assert.Equal(new[] { "Order 7731" }, Game.mainDataEntries.Select(e => e.text));
-        Assert.Equal(new[] { "Claim 908", "Ledger 3" }, Game.extraDataEntries.Select(e => e.text));
+        Assert.Equal("Invoice 1359", Game.mainDataEntries[0].text);
+        Assert.Equal(18, Game.extraDataEntries.Count);
+        Assert.DoesNotContain(Game.extraDataEntries, e => e.difficulty == 0);
     }
 
     [Fact]
@@ -102,9 +103,9 @@ public class OfficeTests : Play
     }
 
     [Theory]
-    [InlineData(3, "Great work")]
-    [InlineData(1, "About your work")]
-    [InlineData(0, "Strike one")]
+    [InlineData(3, "Good work #1")]
+    [InlineData(1, "About your work #1")]
+    [InlineData(0, "Strike #1")]
     public void AWorkSessionGradesTheTypedEntriesAndMailsTheGrade(int right, string subject)
     {
         Do("click Begin");
@@ -121,10 +122,10 @@ public class OfficeTests : Play
     public void ABatchTakesExtrasOfTheDayAndMakesUpForAMissingMainEntry()
     {
         Do("click Begin");
-        Assert.Equal(new[] { "Memo 12", "Receipt 55" }, Game.GetDataBatch(0, 4).Select(e => e.text).OrderBy(t => t));
+        Assert.Equal(new[] { 0, 0 }, Game.GetDataBatch(0, 4).Select(e => e.difficulty));
         Game.progress.day = 1;
         Game.mainDataEntries.Clear();
-        Assert.Equal(new[] { "Claim 908", "Ledger 3" }, Game.GetDataBatch(1, 1).Select(e => e.text).OrderBy(t => t));
+        Assert.Equal(new[] { 1, 1 }, Game.GetDataBatch(1, 1).Select(e => e.difficulty));
     }
 
     [Fact]
@@ -134,7 +135,7 @@ public class OfficeTests : Play
         Game.RecordGrade(3);
         Game.RecordGrade(2);
         Game.RecordGrade(3);
-        Assert.Equal(new[] { "Welcome", "Great work", "Try harder", "Employee of the week" }, Game.progress.receivedEmails.Select(m => m.subject));
+        Assert.Equal(new[] { "Welcome", "Good work #1", "About your work #2", "Good work #3" }, Game.progress.receivedEmails.Select(m => m.subject));
     }
 
     [Fact]
@@ -146,10 +147,10 @@ public class OfficeTests : Play
         Do("click Continue");
         GoTo(3, 0);
         Do("press Jump");
-        Assert.Equal("Order 7731", Seen<Image>("Image").sprite.name);
-        Do("type Input ORDER 7731", "click Submit");
+        Assert.Equal("Invoice 1359", Seen<Image>("Image").sprite.name);
+        Do("type Input INVOICE1359", "click Submit");
         Assert.NotNull(Seen("FinishedScreen"));
-        Assert.Equal("Try harder", Game.progress.receivedEmails.Last().subject);
+        Assert.Equal("About your work #2", Game.progress.receivedEmails.Last().subject);
     }
 
     [Fact]
@@ -164,9 +165,9 @@ public class OfficeTests : Play
         Assert.Equal(100, Seen<RectTransform>("Inbox").sizeDelta.y);
         var row = Seen<EmailBtn>("EmailBtn(Clone)");
         Assert.Equal(new Vector3(0, -25), row.transform.localPosition);
-        Assert.Equal(("Boss", Game.progress.startDate.AddDays(1).ToString("MMM d"), "Great work"), (row.senderText.text, row.dateText.text, row.subjectText.text));
+        Assert.Equal(("Boss", Game.progress.startDate.AddDays(1).ToString("MMM d"), "Good work #1"), (row.senderText.text, row.dateText.text, row.subjectText.text));
         Do("click EmailBtn(Clone)");
-        Assert.Equal("From: Boss\nTo: The Employee\nSubject: Great work\n\nGreat work.", Seen<TextMeshProUGUI>("Body").text);
+        Assert.Equal("From: Boss\nTo: The Employee\nSubject: Good work #1\n\nGood work #1.", Seen<TextMeshProUGUI>("Body").text);
     }
 
     [Fact]
