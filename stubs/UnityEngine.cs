@@ -428,11 +428,21 @@ namespace UnityEngine
         public void Play(string stateName) => state = stateName;
     }
 
-    /// <summary>The speaker's stand-in: each play or stop prints a line.</summary>
+    /// <summary>The speaker's stand-in: each play, and a stop of what plays, prints a line.</summary>
     public class AudioSource : Behaviour
     {
-        public void Play() => Console.WriteLine($"[sound] {name} plays");
-        public void Stop() => Console.WriteLine($"[sound] {name} stops");
+        bool playing;
+        public void Play()
+        {
+            playing = true;
+            Console.WriteLine($"[sound] {name} plays");
+        }
+        public void Stop()
+        {
+            if (playing)
+                Console.WriteLine($"[sound] {name} stops");
+            playing = false;
+        }
     }
 
     public class Canvas : Behaviour { }
