@@ -39,16 +39,11 @@ public static class Program
                 Engine.Frame();
                 break;
             case "click":
-                var button = GameObject.Find(words[1])?.GetComponent<Button>();
-                if (button == null)
-                    Console.WriteLine($"nothing to click: {words[1]}");
-                button?.onClick.Invoke();
+                On<Button>(words[1], "click")?.onClick.Invoke();
                 Engine.Frame();
                 break;
             case "type":
-                var field = GameObject.Find(words[1])?.GetComponent<TMP_InputField>();
-                if (field == null)
-                    Console.WriteLine($"nothing to type into: {words[1]}");
+                var field = On<TMP_InputField>(words[1], "type into");
                 foreach (var ch in words.Length > 2 && field != null ? words[2] : "")
                     field.Type(ch);
                 Engine.Frame();
@@ -66,6 +61,15 @@ public static class Program
                 Console.WriteLine("commands: wait N, walk X Y N, press B, click NAME, type NAME TEXT, look");
                 break;
         }
+    }
+
+    /// <summary>The component on the active object of that name, or null with a word to the player.</summary>
+    static T On<T>(string name, string what) where T : Component
+    {
+        var c = GameObject.Find(name)?.GetComponent<T>();
+        if (c == null)
+            Console.WriteLine($"nothing to {what}: {name}");
+        return c;
     }
 
     static void Frames(int n)
