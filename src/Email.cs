@@ -17,4 +17,8 @@ public class Email : ScriptableObject
     /// Set at runtime when the mail is received.
     /// </summary>
     public System.DateTime date;
+    /// <summary>
+    /// JsonUtility cannot write a DateTime, so these ticks mirror date for save and load.
+    /// </summary>
+    public long dateTicks;
 }

@@ -26,6 +26,10 @@ public class GameProgress
     /// </summary>
     public int lastScore = -1;
     public System.DateTime startDate = System.DateTime.Now;
+    /// <summary>
+    /// JsonUtility cannot write a DateTime, so these ticks mirror startDate for save and load.
+    /// </summary>
+    public long startDateTicks;
 }
 
 public class GameManager : MonoBehaviour
@@ -116,6 +120,9 @@ public class GameManager : MonoBehaviour
             progress = JsonUtility.FromJson<GameProgress>(saveStr);
             // Rebuild the set from its serialized list mirror.
             progress.bedsReached = new HashSet<BedType>(progress.bedsReachedList);
+            // Dates too come back from their ticks.
+            progress.startDate = new System.DateTime(progress.startDateTicks);
+            progress.receivedEmails.ForEach(e => e.date = new System.DateTime(e.dateTicks));
         } else
         {
             progress = new GameProgress();
@@ -133,6 +140,8 @@ public class GameManager : MonoBehaviour
     {
         // Copy the set into the list before serializing.
         progress.bedsReachedList = progress.bedsReached.ToList();
+        progress.startDateTicks = progress.startDate.Ticks;
+        progress.receivedEmails.ForEach(e => e.dateTicks = e.date.Ticks);
         var json = JsonUtility.ToJson(progress);
         File.WriteAllText(Application.persistentDataPath + "/saveData.json", json);
     }
@@ -269,7 +278,7 @@ public class GameManager : MonoBehaviour
                 email = goodEmails[0];
             } else
             {
-                email = goodEmails[progress.good];
+                email = goodEmails[progress.good - 1];
             }
         } else if (grade > 0)
         {
@@ -280,7 +289,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                email = mediocreEmails[progress.mediocre];
+                email = mediocreEmails[progress.mediocre - 1];
             }
         } else
         {
@@ -291,7 +300,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                email = badEmails[progress.strikes];
+                email = badEmails[progress.strikes - 1];
             }
         }
         // Dated the day after the current one, counted from the start date.

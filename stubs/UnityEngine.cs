@@ -9,6 +9,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
 using N = System.Numerics;
 
 [assembly: InternalsVisibleTo("Example")]
@@ -154,7 +155,9 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        // Like the engine's, it writes and reads no DateTime.
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SkipDates } } };
+        static void SkipDates(JsonTypeInfo type) { foreach (var date in type.Properties.Where(p => p.PropertyType == typeof(DateTime)).ToList()) type.Properties.Remove(date); }
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }

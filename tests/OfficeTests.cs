@@ -47,10 +47,12 @@ public class OfficeTests : Play
         Assert.Same(first, Assert.Single(UnityEngine.Object.FindObjectsOfType<GameManager>()));
         Game.GetDataBatch(1, 2);
         Game.ReachBed(BedType.East);
+        var start = Game.progress.startDate;
         Game.Save();
         Restart();
         Do("click Continue");
         Assert.Contains(BedType.East, Game.progress.bedsReached);
+        Assert.Equal((start, start), (Game.progress.startDate, Game.progress.receivedEmails[0].date));
         Assert.Equal("Invoice 1359", Game.mainDataEntries[0].text);
         Assert.Equal(18, Game.extraDataEntries.Count);
         Assert.DoesNotContain(Game.extraDataEntries, e => e.difficulty == 0);
@@ -135,7 +137,8 @@ public class OfficeTests : Play
         Game.RecordGrade(3);
         Game.RecordGrade(2);
         Game.RecordGrade(3);
-        Assert.Equal(new[] { "Welcome", "Good work #1", "About your work #2", "Good work #3" }, Game.progress.receivedEmails.Select(m => m.subject));
+        Game.RecordGrade(0);
+        Assert.Equal(new[] { "Welcome", "Good work #1", "About your work #1", "Good work #2", "Strike #1" }, Game.progress.receivedEmails.Select(m => m.subject));
     }
 
     [Fact]
@@ -150,7 +153,7 @@ public class OfficeTests : Play
         Assert.Equal("Invoice 1359", Seen<Image>("Image").sprite.name);
         Do("type Input INVOICE1359", "click Submit");
         Assert.NotNull(Seen("FinishedScreen"));
-        Assert.Equal("About your work #2", Game.progress.receivedEmails.Last().subject);
+        Assert.Equal("About your work #1", Game.progress.receivedEmails.Last().subject);
     }
 
     [Fact]
